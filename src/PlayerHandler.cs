@@ -363,8 +363,7 @@ public class PlayerHandler : MonoBehaviour
 							selectedItem++;
 						}
 						
-						// Selection wraps round at both ends; with an empty list it becomes -1,
-						// and the items index on the next lines would throw.
+						// Selection wraps round at both ends.
 						if (selectedItem < 0)
 						{
 							selectedItem = items.Count-1;
@@ -1301,7 +1300,12 @@ public class PlayerHandler : MonoBehaviour
 		// List.Remove drops only the first match and does nothing if the item is absent.
 		items.Remove(item);
 		bag.gameObject.SetActive(items.Count > 0);
-		if (inventoryOpen)
+		// The bag closes when its last item goes, so it is never open empty.
+		if (inventoryOpen && items.Count == 0)
+		{
+			CloseInventory();
+		}
+		else if (inventoryOpen)
 		{
 			inventoryDirty = true;
 		}
