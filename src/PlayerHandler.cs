@@ -1367,10 +1367,9 @@ public class PlayerHandler : MonoBehaviour
 	{
 		fadeAmount = 0f;
 		sceneAmount = 0f;
-		// Resetting to stage 0 here means the warp itself only starts when SetTransition next
-		// moves the stage to 1.
+		// Stage 1 makes the next Update activate this warper, which switches its zones.
 		sceneTimer = sceneDuration;
-		transitionStage = 0;
+		transitionStage = 1;
 		this.warper = warper;
 	}
 	
