@@ -78,7 +78,7 @@ public static class Program
                     throw new ArgumentException();
                 }
                 button.onClick.Invoke();
-                Frames(1);
+                Frames(2);
                 break;
             case "type":
                 InputField field = Object.FindObjectsOfType<InputField>().FirstOrDefault(f => f.isFocused);
@@ -178,6 +178,11 @@ public static class Program
         if (renderer != null)
         {
             state += ", colour " + renderer.material.color + " offset " + renderer.material.GetTextureOffset("_MainTex");
+        }
+        ParticleSystem particles = found.GetComponent<ParticleSystem>();
+        if (particles != null)
+        {
+            state += particles.isPlaying ? ", playing" : ", stopped";
         }
         Engine.Out.WriteLine(state);
     }
