@@ -135,11 +135,12 @@ namespace UnityEngine
 
         static void Triggers()
         {
+            Collider[] triggers = All<Collider>().Where(c => c.isTrigger).ToArray();
             foreach (CharacterController controller in All<CharacterController>())
             {
-                foreach (Collider trigger in All<Collider>())
+                foreach (Collider trigger in triggers)
                 {
-                    if (!trigger.isTrigger || trigger.gameObject == controller.gameObject)
+                    if (trigger.gameObject == controller.gameObject)
                     {
                         continue;
                     }
