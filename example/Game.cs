@@ -275,7 +275,7 @@ public static class Game
         frog.leftComputerVan = Make("LeftVan", prefabs);
         frog.rightComputerVan = Make("RightVan", prefabs);
         frog.frog = Make("Frog", a1, 40, 0.5f, 28);
-        frog.reward = Hidden(Make("Reward1", null, 40, 0.5f, 12));
+        frog.reward = Hidden(Item("Reward1", "coin", 44, 14));
         frog.startSound = Clip("start");
         frog.hitSound = hit;
         frog.scoreSound = Clip("score");
@@ -303,7 +303,7 @@ public static class Game
         counter.depth = 1.5f;
         counter.hit = hit;
         whack.computerNPC = colleague;
-        whack.reward = Hidden(Make("Reward2", null, 60, 0.5f, 12));
+        whack.reward = Hidden(Item("Reward2", "gratitude token", 64, 14));
         whack.startSound = Clip("start");
         whack.scoreText = scenes.scoreText;
         whack.gameText = scenes.gameText;
