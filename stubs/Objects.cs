@@ -76,11 +76,6 @@ namespace UnityEngine
         {
             Engine.Destroy(obj);
         }
-
-        public override string ToString()
-        {
-            return name;
-        }
     }
 
     public class GameObject : Object
@@ -101,11 +96,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; private set; }
-
-        public GameObject gameObject
-        {
-            get { return this; }
-        }
 
         public bool activeSelf
         {
