@@ -151,12 +151,12 @@ namespace UnityEngine
                         continue;
                     }
                     MonoBehaviour[] receivers = trigger.gameObject.components.OfType<MonoBehaviour>().ToArray();
-                    if (touching.Contains(pair) || receivers.Any(r => !r.started))
+                    if (touching.Contains(pair) || receivers.Any(r => r.live && !r.started))
                     {
                         continue;
                     }
                     touching.Add(pair);
-                    foreach (MonoBehaviour mb in receivers)
+                    foreach (MonoBehaviour mb in receivers.Where(r => r.started))
                     {
                         Send(mb, "OnTriggerEnter", controller);
                     }
@@ -250,6 +250,10 @@ namespace UnityEngine
             building = true;
             GameObject copy = Copy(source, source.name + "(Clone)", map, copied);
             copy.transform.SetParent(parent, false);
+            if (parent is null)
+            {
+                copy.transform.position = source.transform.position;
+            }
             foreach ((MonoBehaviour from, MonoBehaviour to) in copied)
             {
                 foreach (FieldInfo field in from.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
