@@ -420,7 +420,11 @@ public static class Game
 
     static GameObject Trigger(string name, float x, float z, float size)
     {
-        GameObject go = Make(name, null, x, 0.5f, z);
+        return Trigger(Make(name, null, x, 0.5f, z), size);
+    }
+
+    static GameObject Trigger(GameObject go, float size)
+    {
         Collider box = go.AddComponent<Collider>();
         box.isTrigger = true;
         box.size = new Vector3(size, 1, size);
@@ -464,10 +468,7 @@ public static class Game
 
     static Talker Talk(GameObject go, string[] lines, params string[] secondary)
     {
-        Collider box = go.AddComponent<Collider>();
-        box.isTrigger = true;
-        box.size = new Vector3(1.5f, 1, 1.5f);
-        Talker talker = go.AddComponent<Talker>();
+        Talker talker = Trigger(go, 1.5f).AddComponent<Talker>();
         talker.portrait = Tex(go.name + " portrait");
         talker.strings.AddRange(lines);
         talker.secondaryStrings.AddRange(secondary);
@@ -478,8 +479,7 @@ public static class Game
     {
         GameObject go = Make(name, zone.transform, x, 0.5f, z);
         go.transform.localScale = new Vector3(2, 1, 2);
-        go.AddComponent<Collider>().isTrigger = true;
-        Warper warper = go.AddComponent<Warper>();
+        Warper warper = Trigger(go, 1).AddComponent<Warper>();
         warper.zones.Add(zone.name == "ZoneA" ? zone : other);
         warper.zones.Add(zone.name == "ZoneA" ? other : zone);
         warper.scene1 = Tex("street scene");
