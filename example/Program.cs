@@ -53,6 +53,9 @@ public static class Program
             case "wait":
                 Frames(int.Parse(words[1]));
                 break;
+            case "fps":
+                Time.deltaTime = 1f / int.Parse(words[1]);
+                break;
             case "press":
                 foreach (string key in words.Skip(1))
                 {

@@ -28,7 +28,7 @@ public class CityHandler : MonoBehaviour
         {
             // The helicopter stops flying once x falls below helicopterEndX, so a negative
             // helicopterSpeed is needed for it to finish.
-            helicopter.transform.Translate(helicopterTrajectory * Time.fixedDeltaTime);
+            helicopter.transform.Translate(helicopterTrajectory * Time.deltaTime);
             if (helicopter.transform.position.x < helicopterEndX)
             {
                 helicopterFlying = false;

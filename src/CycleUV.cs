@@ -36,20 +36,19 @@ public class CycleUV : MonoBehaviour
 
     void Update()
     {
-        // Time steps by the fixed timestep every frame, so the speed follows the frame rate.
-        time += Time.fixedDeltaTime;
+        // Time steps by the frame time, so interval is in seconds.
+        time += Time.deltaTime;
         if (time >= interval)
         {
             time = 0f;
             // u moves first, and v only advances when u wraps. With 4×2 segments the order is
-            // (0,0),(1,0),(2,0),(3,0),(0,1) and so on.
-            if (xSegments > 1)
+            // (0,0),(1,0),(2,0),(3,0),(0,1) and so on; with one column, u wraps at once and v moves.
+            if (xSegments > 1 || ySegments > 1)
             {
                 u++;
                 if (u >= xSegments)
                 {
                     u = 0;
-                    // With only one column, v never changes.
                     if (ySegments > 1)
                     {
                         v++;

@@ -24,11 +24,11 @@ public class FadeOut : MonoBehaviour
     {
         if (player.talker == null)
         {
-            // Each frame adds fadeSpeed times the fixed timestep. At a speed of 0.5 and a step of
-            // 0.02, this takes 100 frames.
+            // Each frame adds fadeSpeed times the frame time. At a speed of 0.5, this takes two
+            // seconds.
             if (fadeAmount < 1f)
             {
-                fadeAmount += fadeSpeed * Time.fixedDeltaTime;
+                fadeAmount += fadeSpeed * Time.deltaTime;
                 fade.color = new Color(1f, 1f, 1f, fadeAmount);
             } else
             {

@@ -22,7 +22,7 @@ public class Fader : MonoBehaviour
         // The last step can push alpha slightly below 0. After that, no more updates happen.
         if (fadeAmount > 0f)
         {
-            fadeAmount -= fadeSpeed * Time.fixedDeltaTime;
+            fadeAmount -= fadeSpeed * Time.deltaTime;
             fade.color = new Color(1f, 1f, 1f, fadeAmount);
         }
     }

@@ -87,7 +87,7 @@ public class MenuHandler : MonoBehaviour
         // The lock stays on until every input is released and the axis is within 0.05, the dead
         // zone.
         keyLock = up || down || enter || quit || Mathf.Abs(axisMovement) > 0.05f;
-        timer += Time.fixedDeltaTime;
+        timer += Time.deltaTime;
         if (timer > 2f)
         {
             frogOn = true;

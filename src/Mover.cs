@@ -84,9 +84,9 @@ public class Mover : MonoBehaviour
         moveVec.z = 0f;
         if (move)
         {
-            moveVec += worldForward * yMod * moveSpeed * Time.fixedDeltaTime;
-            moveVec += worldRight * xMod * moveSpeed * Time.fixedDeltaTime;
-            bob += Time.fixedDeltaTime;
+            moveVec += worldForward * yMod * moveSpeed * Time.deltaTime;
+            moveVec += worldRight * xMod * moveSpeed * Time.deltaTime;
+            bob += Time.deltaTime;
             if (!poofs.isPlaying)
             {
                 poofs.Play();

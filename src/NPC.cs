@@ -65,7 +65,7 @@ public class NPC : MonoBehaviour
         if (inRange)
         {
             inRange = true;
-            thinker += Time.fixedDeltaTime;
+            thinker += Time.deltaTime;
             if (thinker > thinkThreshold)
             {
                 if (thinks)

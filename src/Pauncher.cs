@@ -27,7 +27,7 @@ public class Pauncher : MonoBehaviour
     void Update()
     {
         peep.SetDir(2);
-        bob += Time.fixedDeltaTime;
+        bob += Time.deltaTime;
         if (!poofs.isPlaying)
         {
             poofs.Play();

@@ -154,6 +154,7 @@ public class PlayerHandler : MonoBehaviour
 		bool enter = Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return);
 		bool esc = Input.GetKeyDown(KeyCode.Escape);
 		bool bag = Input.GetKeyDown(KeyCode.I) || Input.GetKeyDown(KeyCode.X) || Input.GetKeyDown(KeyCode.Q) || Input.GetKeyDown(KeyCode.E) || Input.GetKeyDown(KeyCode.Tab) || Input.GetKeyDown(KeyCode.B) || bagClicked;
+		bagClicked = false;
 		bool openCommander = Input.GetKeyDown(KeyCode.BackQuote) || Input.GetKeyDown(KeyCode.Slash) || Input.GetKeyDown(KeyCode.Backslash);
 		float moveH = Input.GetAxis("Horizontal");
 		float moveV = Input.GetAxis("Vertical");
@@ -950,10 +951,9 @@ public class PlayerHandler : MonoBehaviour
 					{
 						moveVec.x = 0;
 						moveVec.z = 0;
-						// fixedDeltaTime is a constant step, so walking speed here depends on
-						// frame rate rather than real time.
-						moveVec += worldForward * moveV * moveSpeed * Time.fixedDeltaTime;
-						moveVec += worldRight * moveH * moveSpeed * Time.fixedDeltaTime;
+						// deltaTime is the frame time, so walking speed is in units a second.
+						moveVec += worldForward * moveV * moveSpeed * Time.deltaTime;
+						moveVec += worldRight * moveH * moveSpeed * Time.deltaTime;
 						
 						if (clipping)
 						{
@@ -987,7 +987,7 @@ public class PlayerHandler : MonoBehaviour
 			// bobbing
 			if (Mathf.Abs(moveH) > 0.05f || Mathf.Abs(moveV) > 0.05f)
 			{
-				bob += Time.fixedDeltaTime;
+				bob += Time.deltaTime;
 				
 				if (!poofs.isPlaying)
 					poofs.Play();
@@ -1045,7 +1045,7 @@ public class PlayerHandler : MonoBehaviour
 				case 2:
 				if (scene.texture != null)
 				{
-					sceneAmount += (sceneFadeSpeed * Time.fixedDeltaTime);
+					sceneAmount += (sceneFadeSpeed * Time.deltaTime);
 					if (sceneAmount > 1)
 					{
 						sceneAmount = 1;
@@ -1062,7 +1062,7 @@ public class PlayerHandler : MonoBehaviour
 				case 3:
 				if (scene.texture != null)
 				{
-					sceneAmount -= (sceneFadeSpeed * Time.fixedDeltaTime);
+					sceneAmount -= (sceneFadeSpeed * Time.deltaTime);
 					if (sceneAmount < 0)
 					{
 						sceneAmount = 0;
@@ -1077,7 +1077,7 @@ public class PlayerHandler : MonoBehaviour
 				
 				// fade out delay
 				case 4:
-				fadeAmount -= (fadeSpeed * Time.fixedDeltaTime);
+				fadeAmount -= (fadeSpeed * Time.deltaTime);
 				if (fadeAmount < 0)
 				{
 					fadeAmount = 0;
@@ -1093,7 +1093,7 @@ public class PlayerHandler : MonoBehaviour
 					if (sounder.isPlaying)
 					sounder.Stop();
 					
-					fadeAmount += (fadeSpeed * Time.fixedDeltaTime);
+					fadeAmount += (fadeSpeed * Time.deltaTime);
 					if (fadeAmount > 1)
 					{
 						fadeAmount = 1;
@@ -1127,7 +1127,7 @@ public class PlayerHandler : MonoBehaviour
 			{
 				if (textTimer < textFadeTime)
 				{
-					textTimer += Time.fixedDeltaTime;
+					textTimer += Time.deltaTime;
 				}
 				else
 				{

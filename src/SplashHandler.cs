@@ -21,9 +21,8 @@ public class SplashHandler : MonoBehaviour
         {
             SceneManager.LoadScene("Menu");
         }
-        // Adds the fixed step each frame, not the real frame time, so the five seconds depends on
-        // frame rate.
-        timer += Time.fixedDeltaTime;
+        // Adds the real frame time, so the skip comes after five seconds.
+        timer += Time.deltaTime;
         // Eases alpha 3% of the remaining gap per frame, so the fade speed depends on frame rate.
         logo.color = new Color(1, 1, 1, Mathf.Lerp(logo.color.a, 1, 0.03f));
     }

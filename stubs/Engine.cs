@@ -43,6 +43,7 @@ namespace UnityEngine
             quit = false;
             Input.Clear();
             Random.InitState(seed);
+            Time.deltaTime = 0.02f;
         }
 
         internal static void LoadScene(string name)

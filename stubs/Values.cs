@@ -248,14 +248,9 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float deltaTime
-        {
-            get { return 0.02f; }
-        }
-
-        public static float fixedDeltaTime
-        {
-            get { return 0.02f; }
-        }
+        /// <summary>
+        /// The length of a frame in seconds: the host sets its frame rate here.
+        /// </summary>
+        public static float deltaTime = 0.02f;
     }
 }

@@ -28,6 +28,13 @@ public class CrowdTests
     }
 
     [Fact]
+    public void AtAHundredFramesASecondTheCrowdStillBeatsOnceASecond()
+    {
+        string output = Play.Game(new[] { "fps 100" }.Then(crowd).Then("wait 400"));
+        Assert.Equal(4, Regex.Matches(output, "sound: paunch").Count);
+    }
+
+    [Fact]
     public void ACowTurnsAtItsBouncer()
     {
         string output = Play.Game(crowd.Then("wait 250").Then(Enumerable.Repeat(new[] { "wait 15", "look Cow1" }, 4).SelectMany(l => l).ToArray()));

@@ -14,6 +14,13 @@ public class WalkingTests
     }
 
     [Fact]
+    public void AtAHundredFramesASecondTheSpeedIsStillFiveUnitsASecond()
+    {
+        string output = Play.Game("fps 100", "hold LeftArrow 100", "look Player");
+        Assert.Contains("Player: active at (-5.00, 0.50, 0.00)", output);
+    }
+
+    [Fact]
     public void ClickingTheGroundWalksThereBobbingAndStopsOnArrival()
     {
         string output = Play.Game("click 200 300", "wait 12", "look PlayerFigure", "look Poofs", "look Cursor", "wait 80", "look Player", "look Poofs", "look Cursor");
