@@ -125,7 +125,7 @@ public class NPC : MonoBehaviour
             // Only values 5 to 7 walk, so the NPC moves on about 3 of every 8 decisions.
             if (moving > 4)
             {
-                // Unlike Mover, this uses the frame time, so speed is in units per second.
+                // Like Mover, this uses the frame time, so speed is in units per second.
                 moveVec += worldForward * yMod * moveSpeed * Time.deltaTime;
                 moveVec += worldRight * xMod * moveSpeed * Time.deltaTime;
                 bob += Time.deltaTime;
