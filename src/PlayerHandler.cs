@@ -1385,12 +1385,12 @@ public class PlayerHandler : MonoBehaviour
 	
 	public void Cowify()
 	{
-		peep.SetHairColour(new Color(0.68750f, 0.687500f, 0.6875f));
-		peep.SetBodyColour(new Color(0.59375f, 0.593750f, 0.59375f));
+		peep.SetHairColour(new Color(0.6875f, 0.6875f, 0.6875f));
+		peep.SetBodyColour(new Color(0.59375f, 0.59375f, 0.59375f));
 		peep.SetPantColour(new Color(1, 0, 0));
 		peep.SetShoeColour(new Color(1, 1, 1));
-		playerHair.color = new Color(0.68750f, 0.687500f, 0.6875f);
-		playerBody.color = new Color(0.59375f, 0.593750f, 0.59375f);
+		playerHair.color = new Color(0.6875f, 0.6875f, 0.6875f);
+		playerBody.color = new Color(0.59375f, 0.59375f, 0.59375f);
 		playerPants.color = new Color(1, 0, 0);
 	}
 	

@@ -16,8 +16,8 @@ public class RandomClothing : MonoBehaviour
         p.hairColour = hairs[Random.Range(0, hairs.Length)];
         // Each channel is 0..255 divided by 256, so it ranges 0 to about 0.996 and never reaches
         // full 1.
-        p.bodyColour = new Color((float)Random.Range(0, 256) / 256f, (float)Random.Range(0, 256) / 256f, (float)Random.Range(0, 256) / 256f, 1f);
-        p.pantColour = new Color((float)Random.Range(0, 256) / 256f, (float)Random.Range(0, 256) / 256f, (float)Random.Range(0, 256) / 256f, 1f);
+        p.bodyColour = new Color(Random.Range(0, 256) / 256f, Random.Range(0, 256) / 256f, Random.Range(0, 256) / 256f, 1f);
+        p.pantColour = new Color(Random.Range(0, 256) / 256f, Random.Range(0, 256) / 256f, Random.Range(0, 256) / 256f, 1f);
         p.shoeColour = shoes[Random.Range(0, shoes.Length)];
     }
 }
