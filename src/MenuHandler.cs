@@ -57,10 +57,10 @@ public class MenuHandler : MonoBehaviour
         // The selection wraps: going up from 0 gives 3, and going down from 3 gives 0.
         if (selection < 0)
         {
-            selection = 3;
-        } else if (selection > 3)
+            selection = QUIT;
+        } else if (selection > QUIT)
         {
-            selection = 0;
+            selection = NEW_GAME;
         }
         // Entries are 50 units apart, so selection 2 puts the selector at y = 100.
         selector.anchoredPosition = new Vector3(-300, 200 - 50 * selection);

@@ -15,7 +15,7 @@ public class Mover : MonoBehaviour
     private float bob;
     private float halfBobThreshold;
     private Vector3 bobUp = new Vector3(0f, 0.3f, 0f);
-    private Vector3 bobDown = new Vector3(0f, 0f, 0f);
+    private Vector3 bobDown = Vector3.zero;
     private Vector3 worldForward;
     private Vector3 worldRight;
     private Vector3 moveVec;

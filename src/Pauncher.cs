@@ -11,7 +11,7 @@ public class Pauncher : MonoBehaviour
     private float bob;
     private float halfBobThreshold;
     private Vector3 bobUp = new Vector3(0f, 0.3f, 0f);
-    private Vector3 bobDown = new Vector3(0f, 0f, 0f);
+    private Vector3 bobDown = Vector3.zero;
     private ParticleSystem poofs;
     private Peep peep;
 

@@ -80,7 +80,7 @@ public class PlayerHandler : MonoBehaviour
 	private float lastPosZ;
 	private List<string> items;
 	private Vector3 BOB_UP = new Vector3(0, 0.1f, 0);
-	private Vector3 BOB_DOWN = new Vector3(0, 0, 0);
+	private Vector3 BOB_DOWN = Vector3.zero;
 	private Vector3 worldForward;
 	private Vector3 worldRight;
 	private Vector3 moveVec;
