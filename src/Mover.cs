@@ -13,7 +13,7 @@ public class Mover : MonoBehaviour
     public GameObject[] bouncers;
 
     private float bob;
-    private float halfBobThreshold;
+    private float bobUpThreshold;
     private Vector3 bobUp = new Vector3(0f, 0.3f, 0f);
     private Vector3 bobDown = Vector3.zero;
     private Vector3 worldForward;
@@ -30,9 +30,9 @@ public class Mover : MonoBehaviour
         controller = GetComponent<CharacterController>();
         peep = GetComponentInChildren<Peep>();
         poofs = GetComponentInChildren<ParticleSystem>();
-        // This is three quarters of the threshold, despite the name. With a threshold of 1, the
-        // peep is up only for the last quarter of each cycle.
-        halfBobThreshold = 3f * bobThreshold / 4f;
+        // This is three quarters of the threshold. With a threshold of 1, the peep is up only for
+        // the last quarter of each cycle.
+        bobUpThreshold = 3f * bobThreshold / 4f;
     }
 
     void Update()
@@ -91,7 +91,7 @@ public class Mover : MonoBehaviour
             {
                 poofs.Play();
             }
-            if (bob > halfBobThreshold)
+            if (bob > bobUpThreshold)
             {
                 peep.transform.localPosition = bobUp;
             }
@@ -118,9 +118,9 @@ public class Mover : MonoBehaviour
             float xb = bt.position.x;
             float zb = bt.position.z;
             // The next position is tested before moving, so the mover never steps into a bouncer.
-            Vector3 imagine = transform.position + moveVec;
-            if (imagine.x > xb - boundsXRange && imagine.x < xb + boundsXRange &&
-                imagine.z > zb - boundsZRange && imagine.z < zb + boundsZRange)
+            Vector3 nextPosition = transform.position + moveVec;
+            if (nextPosition.x > xb - boundsXRange && nextPosition.x < xb + boundsXRange &&
+                nextPosition.z > zb - boundsZRange && nextPosition.z < zb + boundsZRange)
             {
                 // Adding 4 mod 8 points the opposite way, for example 1 becomes 5. If two bouncers
                 // overlap at once, they flip it twice.

@@ -9,7 +9,7 @@ public class Pauncher : MonoBehaviour
     public PlayerHandler player;
     
     private float bob;
-    private float halfBobThreshold;
+    private float bobUpThreshold;
     private Vector3 bobUp = new Vector3(0f, 0.3f, 0f);
     private Vector3 bobDown = Vector3.zero;
     private ParticleSystem poofs;
@@ -21,7 +21,7 @@ public class Pauncher : MonoBehaviour
         poofs = GetComponentInChildren<ParticleSystem>();
         // This is three quarters of the threshold, so the paunched flag is true for the last
         // quarter of each bob cycle.
-        halfBobThreshold = 3f * bobThreshold / 4f;
+        bobUpThreshold = 3f * bobThreshold / 4f;
     }
 
     void Update()
@@ -32,7 +32,7 @@ public class Pauncher : MonoBehaviour
         {
             poofs.Play();
         }
-        if (bob > halfBobThreshold)
+        if (bob > bobUpThreshold)
         {
             peep.transform.localPosition = bobUp;
             // This writes the player's flag every frame, so two Paunchers would overwrite each

@@ -396,14 +396,14 @@ public class PlayerHandler : MonoBehaviour
 					if (enter || space || useClicked)
 					{
 						useClicked = false;
-						bool usedUpStairs = false;
+						bool usedByActioner = false;
 						
 						// An ActionHandler within 2 units gets first use of the item; the switch
 						// below runs only if it does not use it.
 						if (lastActioner != null && lastActioner.gameObject.activeInHierarchy && Vector3.Distance(transform.position, lastActioner.transform.position) < 2)
-							usedUpStairs = lastActioner.Activate(this, items[selectedItem]);
+							usedByActioner = lastActioner.Activate(this, items[selectedItem]);
 						
-						if (!usedUpStairs)
+						if (!usedByActioner)
 						{
 							// Cases match item names exactly, so they must agree with the names in
 							// the itemizer.
