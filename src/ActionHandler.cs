@@ -33,7 +33,7 @@ public class ActionHandler : MonoBehaviour
     {
         // An empty or null seekItem means any item, or none, is accepted. Otherwise the passed
         // item must match exactly.
-        if (seekItem == null || seekItem.Length <= 0 || (seekItem != null && seekItem.Length > 0 && item == seekItem))
+        if (seekItem == null || seekItem.Length <= 0 || item == seekItem)
         {
             foreach(GameObject g in makeAppear)
             {

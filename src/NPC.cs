@@ -64,7 +64,6 @@ public class NPC : MonoBehaviour
         }
         if (inRange)
         {
-            inRange = true;
             thinker += Time.deltaTime;
             if (thinker > thinkThreshold)
             {
