@@ -194,7 +194,6 @@ public class PlayerHandler : MonoBehaviour
 				// mouseover select item
 				if (clicked)
 				{
-					Vector3 target = Vector3.zero;
 					Ray ray = mainCam.ScreenPointToRay(Input.mousePosition);
 					RaycastHit mouseRaycast;
 					
@@ -203,11 +202,10 @@ public class PlayerHandler : MonoBehaviour
 					if (Physics.Raycast(ray, out mouseRaycast, maxDistance, layerMask))
 					{
 						Transform sceneryHit = mouseRaycast.transform.root;
-						target = mouseRaycast.point;
 						
 						if (sceneryHit != null)
 						{
-							goToPosition = target;
+							goToPosition = mouseRaycast.point;
 							if (goToPosition.x < transform.position.x - 0.3f)
 							{
 								moveH = -1;
@@ -222,18 +220,16 @@ public class PlayerHandler : MonoBehaviour
 			}
 			else if (holding && !mouseLock)
 			{
-				Vector3 target = Vector3.zero;
 				Ray ray = mainCam.ScreenPointToRay(Input.mousePosition);
 				RaycastHit mouseRaycast;
 				
 				if (Physics.Raycast(ray, out mouseRaycast, maxDistance, layerMask))
 				{
 					Transform sceneryHit = mouseRaycast.transform.root;
-					target = mouseRaycast.point;
 					
 					if (sceneryHit != null)
 					{
-						goToPosition = target;
+						goToPosition = mouseRaycast.point;
 						cursor.transform.position = goToPosition;
 						followingCursor = true;
 					}
